@@ -20,7 +20,7 @@ public class DuckBossEnemy : BaseEnemyBehaviour
         
         this.Health = 10;
         this.canWalk = true;
-        walkSpeed = 2.0f;
+        walkSpeed = 2;
         chaseSpeed = 2.5f;
         // Attack range is the player's sprite width plus the enemy width. For example, 1 + 2 gives
         // 3, and sight range is 4 further, so 7.
