@@ -132,6 +132,7 @@ public class PlayerBehaviour : MonoBehaviour
             playerIdle = true;
             Hover();
             DisableCollider();
+            Sit();
         }
     }
 

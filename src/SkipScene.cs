@@ -21,6 +21,6 @@ public class SkipScene : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        
+        Skip();
     }
 }
