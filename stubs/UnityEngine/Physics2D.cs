@@ -270,7 +270,8 @@ namespace UnityEngine
 
         /// <summary>
         /// One step: bodies move, solid contacts are pushed apart, then the messages go out, to
-        /// each collider's object and to its body's object.
+        /// each collider's object and to its body's object. Every touching pair gets Stay, a new
+        /// one Enter first.
         /// </summary>
         internal static void Simulate(float dt)
         {
@@ -315,16 +316,16 @@ namespace UnityEngine
                     }
                     var pair = a.id < b.id ? (a, b) : (b, a);
                     touching[pair] = trigger;
-                    if (contacts.TryGetValue(pair, out bool was) && was == trigger)
-                    {
-                        messages.Add((Kind(trigger) + "Stay2D", a, b));
-                        continue;
-                    }
-                    if (contacts.ContainsKey(pair))
+                    bool known = contacts.TryGetValue(pair, out bool was);
+                    if (known && was != trigger)
                     {
                         messages.Add((Kind(was) + "Exit2D", a, b));
                     }
-                    messages.Add((Kind(trigger) + "Enter2D", a, b));
+                    if (!known || was != trigger)
+                    {
+                        messages.Add((Kind(trigger) + "Enter2D", a, b));
+                    }
+                    messages.Add((Kind(trigger) + "Stay2D", a, b));
                 }
             }
             foreach (var gone in contacts.Where(c => !touching.ContainsKey(c.Key)))
