@@ -150,10 +150,11 @@ namespace UnityEngine
             }
             sceneName = scene;
             Print("scene " + scene);
+            int kept = objects.Count;
             building++;
             build();
             building--;
-            foreach (var go in objects.ToList())
+            foreach (var go in objects.Skip(kept).ToList())
             {
                 if (go.activeInHierarchy)
                 {
