@@ -296,7 +296,8 @@ public static class Scenes
         var rice = Enemy<RiceEnemy>("Rice", "china_rice", 1, Drop("ChinaRiceIngredient", "Rice Drop"), (r, box) => r.maxHealth = 2);
         rice.transform.position = new Vector3(-3, 1, 0);
         rice.riceProjectile = RiceShot();
-        var duck = Enemy<DuckBossEnemy>("Duck Boss", "duck_boss", 2, Drop("ChinaPigIngredient", "drop_6"), (d, box) => { d.maxHealth = 10; d.enemyAttackBox = box; });
+        // A little under 2 tall, so the rays from its centre cross the player's feet collider.
+        var duck = Enemy<DuckBossEnemy>("Duck Boss", "duck_boss", 1.8f, Drop("ChinaPigIngredient", "drop_6"), (d, box) => { d.maxHealth = 10; d.enemyAttackBox = box; });
         duck.transform.position = new Vector3(2, 1.5f, 0);
         duck.enemyAttackBox.AddComponent<EnemyAttackBox>();
         PauseMenu("Final");
