@@ -233,6 +233,11 @@ namespace UnityEngine
             this.center = center;
             this.size = size;
         }
+
+        public override string ToString()
+        {
+            return "Center: " + center + ", Extents: " + size / 2;
+        }
     }
 
     public struct LayerMask
@@ -241,6 +246,11 @@ namespace UnityEngine
 
         public static implicit operator int(LayerMask mask) { return mask.value; }
         public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
+
+        public override string ToString()
+        {
+            return value.ToString();
+        }
     }
 
     public static class Mathf
