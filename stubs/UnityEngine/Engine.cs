@@ -165,7 +165,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The objects in the scene, kept ones included, in creation order.
+        /// The active objects of the scene, kept ones included, in creation order.
         /// </summary>
         internal static IEnumerable<GameObject> Live()
         {
