@@ -79,9 +79,20 @@ namespace UnityEngine
             }
         }
 
-        internal bool Frozen(RigidbodyConstraints2D axis)
+        /// <summary>
+        /// The motion left once the frozen axes are taken out.
+        /// </summary>
+        internal Vector2 Free(Vector2 motion)
         {
-            return (constraints & axis) != 0;
+            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0)
+            {
+                motion.x = 0;
+            }
+            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0)
+            {
+                motion.y = 0;
+            }
+            return motion;
         }
 
         /// <summary>
@@ -89,14 +100,7 @@ namespace UnityEngine
         /// </summary>
         internal void Push(Vector2 delta)
         {
-            if (Frozen(RigidbodyConstraints2D.FreezePositionX))
-            {
-                delta.x = 0;
-            }
-            if (Frozen(RigidbodyConstraints2D.FreezePositionY))
-            {
-                delta.y = 0;
-            }
+            delta = Free(delta);
             transform.position += (Vector3)delta;
             if (delta.x * v.x < 0)
             {
@@ -283,14 +287,7 @@ namespace UnityEngine
                     v += (gravity * body.gravityScale + body.force / body.mass) * dt;
                 }
                 body.force = Vector2.zero;
-                if (body.Frozen(RigidbodyConstraints2D.FreezePositionX))
-                {
-                    v.x = 0;
-                }
-                if (body.Frozen(RigidbodyConstraints2D.FreezePositionY))
-                {
-                    v.y = 0;
-                }
+                v = body.Free(v);
                 body.velocity = v;
                 body.transform.position += (Vector3)(v * dt);
             }
