@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): plain 2D physics. Bodies move by their
-// velocity under gravity; colliders overlap as boxes in world space (no rotation, friction or
-// bounce); contacts send the enter, stay and exit messages; rays hit the nearest boxes.
+// velocity under gravity; colliders overlap as boxes in world space (no rotation or bounce); a
+// body resting on a solid collider slows by the default friction; contacts send the enter, stay
+// and exit messages; rays hit the nearest boxes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,6 +36,7 @@ namespace UnityEngine
         Vector2 v;
         RigidbodyType2D type;
         internal Vector2 force;
+        internal bool resting;
 
         public Vector2 position
         {
@@ -96,12 +98,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Moves the body out of a contact, on its free axes, and stops its motion into it.
+        /// Moves the body out of a contact, on its free axes, and stops its motion into it; a
+        /// body pushed up rests on the contact.
         /// </summary>
         internal void Push(Vector2 delta)
         {
             delta = Free(delta);
             transform.position += (Vector3)delta;
+            resting |= delta.y > 0;
             if (delta.x * v.x < 0)
             {
                 v.x = 0;
@@ -215,6 +219,11 @@ namespace UnityEngine
         /// </summary>
         const float ContactOffset = 0.01f;
 
+        /// <summary>
+        /// The friction of Unity's default 2D material.
+        /// </summary>
+        const float Friction = 0.4f;
+
         static readonly Vector2 gravity = new Vector2(0, -9.81f);
 
         /// <summary>
@@ -273,13 +282,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One step: bodies move, solid contacts are pushed apart, then the messages go out, to
-        /// each collider's object and to its body's object. Every touching pair gets Stay, a new
-        /// one Enter first.
+        /// One step: bodies move, solid contacts are pushed apart, a body resting on one loses
+        /// horizontal speed to friction, then the messages go out, to each collider's object and
+        /// to its body's object. Every touching pair gets Stay, a new one Enter first.
         /// </summary>
         internal static void Simulate(float dt)
         {
-            foreach (var body in Engine.Live().SelectMany(go => go.components.OfType<Rigidbody2D>()).Where(b => b.bodyType != RigidbodyType2D.Static))
+            var moving = Engine.Live().SelectMany(go => go.components.OfType<Rigidbody2D>()).Where(b => b.bodyType != RigidbodyType2D.Static).ToList();
+            foreach (var body in moving)
             {
                 Vector2 v = body.velocity;
                 if (body.bodyType == RigidbodyType2D.Dynamic)
@@ -324,6 +334,13 @@ namespace UnityEngine
                     }
                     messages.Add((Kind(trigger) + "Stay2D", a, b));
                 }
+            }
+            foreach (var body in moving.Where(b => b.resting))
+            {
+                body.resting = false;
+                Vector2 v = body.velocity;
+                float speed = Math.Max(Math.Abs(v.x) + Friction * gravity.y * body.gravityScale * dt, 0);
+                body.velocity = new Vector2(Math.Sign(v.x) * speed, v.y);
             }
             foreach (var gone in contacts.Where(c => !touching.ContainsKey(c.Key)))
             {

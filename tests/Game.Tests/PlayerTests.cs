@@ -29,7 +29,9 @@ public class PlayerTests : Playing
         Play("scene ChinaTutorial", "hold RightArrow", "wait 1");
         Assert.Equal(3, Velocity.x, 3);
         Assert.InRange(Player.transform.position.x, 2, 3);
-        Play("release RightArrow", "hold LeftArrow", "wait 0.1", "release LeftArrow");
+        Play("release RightArrow", "hold LeftArrow", "wait 0.1");
+        Assert.Equal(-3, Velocity.x, 3);
+        Play("release LeftArrow");
         Assert.True(Boru.facingLeft && Player.transform.localScale.x < 0);
         Play("wait 1", "press Space", "wait 0.3");
         Assert.True(Velocity.y > 0 && Airborne && !Boru.onGround);
