@@ -449,6 +449,7 @@ public class EnemyBehaviour2 : MonoBehaviour
             stunTime = 1.5f;
             rb2d.bodyType = RigidbodyType2D.Dynamic;
             eState = EnemyState.Chasing;
+            detect = false;
             anim.SetBool("Hit", false);
             rb2d.velocity = vel * 4.0f;
         }

@@ -135,6 +135,8 @@ public class PauseBehaviour : MonoBehaviour
 
     public void YesQuit()
     {
+        ResumeGame();
+        Time.timeScale = 1f;
         SceneManager.LoadScene("MainMenu");
     }
 

@@ -124,9 +124,8 @@ public class PigEnemy22 : EnemyBehaviour2 {
                     break;
 
                 case EnemyState.Chasing:
-                    // This checks the base-class enemyHealth, not pigHealth. The coroutine is
-                    // started again on every frame spent chasing.
-                    if(enemyHealth != 0)
+                    // The coroutine is started again on every frame spent chasing.
+                    if(pigHealth != 0)
                     {
                         StartCoroutine("EnemyDetectEffect");
                     }
@@ -581,6 +580,7 @@ public class PigEnemy22 : EnemyBehaviour2 {
             chasingTriangle.gameObject.SetActive(false);
             Transform attackTriangle = transform.Find("AttackTriangle");
             attackTriangle.gameObject.SetActive(false);
+            oriPoint.ClearEnemy();
             StartCoroutine("ExplosionEffect");
             pigHealth = -1;
 

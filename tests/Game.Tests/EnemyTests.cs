@@ -95,6 +95,18 @@ public class EnemyTests : Playing
     }
 
     [Fact]
+    public void HitDuringTheDetectPauseStillAttacksAfterTheStun()
+    {
+        Play("scene China", "wait 1");
+        var chicken = Enemy("Chicken");
+        Put(X(chicken) - 5, 2.28f);
+        Play("wait 0.5");
+        Put(X(chicken) - 1.6f, 2.28f);
+        Play("press LeftControl", "wait 2");
+        Assert.Equal((1, 1), (Count("clip ChickenHit"), Count("clip ChickenAttack")));
+    }
+
+    [Fact]
     public void LastHitKillsWithoutStunThenExplodesRevealsTheDropAndVanishes()
     {
         Play("scene China", "wait 1", "press N");
@@ -177,6 +189,7 @@ public class EnemyTests : Playing
         Put(X(pig) - 4, 2.28f);
         Play("wait 0.1");
         Assert.Equal(-3, Velocity(pig).x, 3);
+        Assert.True(Shown(pig, "Detect Effect"));
         Play("wait 1.2");
         Assert.Equal(1, Count("clip PigAttack"));
         Assert.False(Shown(pig, "ChasingTriangle") || Shown(pig, "AttackTriangle"));
@@ -315,11 +328,13 @@ public class EnemyTests : Playing
     {
         Play("scene China", "wait 0.1");
         Find<SpawnPoint>("Chicken Spawn").level = 1;
+        Find<SpawnPoint>("Flying Pig Spawn").level = 1;
         Assert.Equal(30, X(Enemy("Chicken")), 1);
-        Play("wait 0.9", "press T", "press T", "press T", "wait 4.8");
-        Assert.True(Enemy("Chicken") == null);
+        Play("wait 0.9", "press T", "press T", "press T", "press P", "press P", "wait 4.8");
+        Assert.True(Enemy("Chicken") == null && Enemy("Flying Pig") == null);
         Play("wait 0.4");
         Assert.Equal(30, X(Enemy("Chicken")), 1);
+        Assert.InRange(X(Enemy("Flying Pig")), 83, 85);
         Play("wait 5.5");
         Assert.Single(Resources.FindObjectsOfTypeAll<ChickenEnemy2>());
     }

@@ -171,6 +171,7 @@ public class KitchenTests : Playing
         Assert.False(Find("Pause Panel").activeSelf);
         Play("press Escape", "click Quit", "click Yes");
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
