@@ -31,6 +31,7 @@ public static class Assets
         Recipes.name = "Recipe Controller";
         Recipes.regionList.Add(china);
         Recipes.currRecipe.AddRange(china.recipeList);
+        Recipes.playerRecipe = china.recipeList[0];
         Inventory = ScriptableObject.CreateInstance<Inventory>();
         Inventory.name = "Inventory";
         Inventory.rc = Recipes;
@@ -157,9 +158,9 @@ public static class Build
     /// <summary>
     /// The camera bounds that PlayerBehaviour switches to when the player enters the trigger.
     /// </summary>
-    public static void Zone(string zone, float trigger, float minX, float maxX, float minY = 1, float maxY = 4)
+    public static void Zone(string zone, float trigger, float minX, float maxX, float minY = 1, float maxY = 4, float width = 1)
     {
-        Make(zone + " Trigger", trigger, 2).Box(1, 6, true);
+        Make(zone + " Trigger", trigger, 2).Box(width, 6, true);
         Make(zone + " Min", minX, minY);
         Make(zone + " Max", maxX, maxY);
     }
@@ -225,7 +226,7 @@ public static class Build
         feet.offset = new Vector2(0, -0.78f);
         player.Animate(new RuntimeAnimatorController().State("Player_Idle")
             .State("Player_Punch1", null, 0.5f, "PunchBox").State("Player_Punch2", null, 0.5f, "PunchBox")
-            .State("Player_Punch3", null, 0.6f, "PunchBox").State("Player_Throwing", null, 0.3f).State("Player_SitIdle"));
+            .State("Player_Punch3", null, 0.6f, "PunchBox").State("Player_Throwing", null, 0.3f).State("Player_SitIdle", "playerSit"));
         var punch = Make("PunchBox", 1.1f, -0.78f, player, "PlayerPunchBox", false).Box(1.6f, 0.8f, !solidHits);
         punch.AddComponent<PigDamage>();
         var dust = Make("Dust Trail", 0, -0.5f, player, active: false).Particles(1);

@@ -162,7 +162,7 @@ public static class Scenes
         AudioLibrary();
         Ground("Kitchen Floor", -12, 15);
         Ground("Field", 15, 90, 1);
-        Zone("Kitchen", 11, -6, 6);
+        Zone("Kitchen", 0, -6, 6, width: 22);
         Zone("Z1", 16, 16, 88, 2, 5);
         var home = Make("Kitchen Spawn", 0, 1.28f);
         var player = Player(0, 1.28f);
@@ -268,7 +268,7 @@ public static class Scenes
         timer.Bgm_audio = Make("Level Music", parent: kitchen).AddComponent<AudioSource>();
 
         Make("Ingredient Box", -8, 0.5f).Box(1, 1, true).Sprite("Ingredient Box").AddComponent<IngredientBox>();
-        var boundary = Make("UI Boundary", 0, 2).Box(24, 4, true).AddComponent<UI_Boundary>();
+        var boundary = Make("UI Boundary", 0, 4).Box(24, 8, true).AddComponent<UI_Boundary>();
         boundary.ExternalOverlay = overlay.GetComponent<Canvas>();
         boundary.FadeAmount = 0.05f;
     }
@@ -299,7 +299,6 @@ public static class Scenes
         // A little under 2 tall, so the rays from its centre cross the player's feet collider.
         var duck = Enemy<DuckBossEnemy>("Duck Boss", "duck_boss", 1.8f, Drop("ChinaPigIngredient", "drop_6"), (d, box) => { d.maxHealth = 10; d.enemyAttackBox = box; });
         duck.transform.position = new Vector3(2, 1.5f, 0);
-        duck.enemyAttackBox.AddComponent<EnemyAttackBox>();
         PauseMenu("Final");
     }
 }

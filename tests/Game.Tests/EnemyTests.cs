@@ -301,14 +301,17 @@ public class EnemyTests : Playing
     {
         Play("scene Final", "wait 0.5");
         var duck = Find("Duck Boss");
-        Put(X(duck) - 2);
+        Put(X(duck) - 2.6f);
         bool shown = false;
         for (int i = 0; i < 60 && !shown; i++)
         {
             Play("wait 0.1");
             shown = Shown(duck, "Attack Box");
         }
-        Assert.True(shown);
+        Assert.True(shown && Count("clip Got_Hit") == 0);
+        Put(X(duck) - 1.6f);
+        Play("wait 0.1");
+        Assert.Equal(1, Count("clip Got_Hit"));
     }
 
     [Fact]

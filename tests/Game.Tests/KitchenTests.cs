@@ -186,7 +186,7 @@ public class KitchenTests : Playing
         Put(0);
         Play("wait 0.2");
         Assert.InRange(overlay.alpha, 0.1f, 0.9f);
-        Play("wait 0.4");
+        Play("wait 0.4", "press Space", "wait 0.8");
         Assert.Equal(0, overlay.alpha);
         Assert.False(Find("UI Progress").activeSelf);
     }
@@ -195,11 +195,14 @@ public class KitchenTests : Playing
     public void XOnThePadTeleportsToTheKitchenAfterTheDelay()
     {
         Play("scene China", "wait 0.5", "press X");
+        Put(16, 2.28f);
+        Play("wait 0.1");
         Put(20, 2.28f);
         Play("wait 0.1", "press X", "wait 0.5");
         Assert.Equal(20, Player.transform.position.x);
         Play("wait 0.6");
         Assert.Equal(new Vector3(0, 1.28f, 0), Player.transform.position);
+        Assert.Equal("Kitchen Min", Camera.main.GetComponent<CameraBehaviour>().minPos.name);
     }
 
     [Fact]

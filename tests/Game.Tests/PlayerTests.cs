@@ -103,9 +103,11 @@ public class PlayerTests : Playing
     [Fact]
     public void DownOnTheGroundSitsAndShowsTheRecipeUpStands()
     {
-        Play("scene China", "wait 0.1", "press Alpha1", "press DownArrow");
+        Play("scene Final", "wait 0.5", "press DownArrow");
+        Assert.True(Find("Recipe Panel").activeSelf);
+        Play("scene China", "wait 0.1", "press Alpha1", "press DownArrow", "wait 0.5");
         var rc = Assets.Recipes;
-        Assert.True(Find("Recipe Panel").activeSelf && Boru.GetComponent<Animator>().GetBool("playerSit"));
+        Assert.True(Find("Recipe Panel").activeSelf && Boru.GetComponent<Animator>().currentState == "Player_SitIdle");
         Assert.Equal(RigidbodyConstraints2D.FreezeAll, Player.GetComponent<Rigidbody2D>().constraints);
         Assert.Equal(rc.playerRecipe.name, Find<Text>("Recipe Name").text);
         string first = rc.playerRecipe.IngredientsList[0].name;
