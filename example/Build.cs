@@ -145,6 +145,15 @@ public static class Build
         return ground;
     }
 
+    /// <summary>
+    /// A solid wall standing on the ground at x, so that nothing runs off the ground's end. It
+    /// ignores rays, so the enemies' ledge checks still see the ground end.
+    /// </summary>
+    public static void Wall(float x, float top = 0)
+    {
+        Make("Wall", x, top + 10).Box(1, 20).layer = IgnoreRaycastLayer;
+    }
+
     public static Camera Camera(float x, float y, string zone)
     {
         var go = Make("Main Camera", x, y, tag: "MainCamera");

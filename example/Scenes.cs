@@ -88,6 +88,8 @@ public static class Scenes
         manager.MaxScoring = 5;
         AudioLibrary();
         Ground("Ground", -10, 60);
+        Wall(-10.5f);
+        Wall(60.5f);
         Zone("Z1", -9, 0, 25);
         Zone("Z2", 30, 30, 55);
         var spawn = Make("Player Spawn", 0, 1.28f).AddComponent<PlayerSpawn>();
@@ -162,6 +164,8 @@ public static class Scenes
         AudioLibrary();
         Ground("Kitchen Floor", -12, 15);
         Ground("Field", 15, 90, 1);
+        Wall(-12.5f);
+        Wall(90.5f, 1);
         Zone("Kitchen", 0, -6, 6, width: 22);
         Zone("Z1", 16, 16, 88, 2, 5);
         var home = Make("Kitchen Spawn", 0, 1.28f);
@@ -281,6 +285,8 @@ public static class Scenes
     {
         AudioLibrary();
         Ground("Floor", -22, 8);
+        Wall(-22.5f);
+        Wall(8.5f);
         Zone("Z4", -21, -18, 4);
         Make("KitchenCP", -18, 1.28f);
         Player(-18, 1.28f, solidHits: true);

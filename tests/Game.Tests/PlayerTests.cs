@@ -41,6 +41,8 @@ public class PlayerTests : Playing
         Play("release Space", "wait 1.5");
         Assert.True(Boru.onGround && !Airborne);
         Assert.Equal(1.28f, Player.transform.position.y, 2);
+        Play("hold LeftArrow", "wait 4", "release LeftArrow", "wait 0.5");
+        Assert.Equal(new Vector2(-9.5f, 1.28f), (Vector2)Player.transform.position);
         Assert.True(Count("clip Walk") > 0 && Count("clip Jump") == 1 && Count("clip Hover") > 1);
     }
 
