@@ -211,8 +211,9 @@ public class PlayerBehaviour : MonoBehaviour
             }
         }
 
-        // The ray starts 0.78 below the bottom of the collider and is 0.1 long. onGround is never
-        // cleared here, only set, so it only becomes false during a rising jump.
+        // The ray starts 0.78 below the bottom of the collider and is 0.1 long. onGround is
+        // cleared first, so it stays true only while the ray finds ground.
+        onGround = false;
         RaycastHit2D[] results = Physics2D.RaycastAll(new Vector3(transform.position.x, (transform.position.y - colliderRadius - 0.78f), 0), Vector3.down, 0.1f);
 
         for (int i = 0; i < results.Length; i++)

@@ -65,8 +65,10 @@ public class PlayerTests : Playing
         Play("wait 1.5");
         Assert.Equal("Platform", Player.transform.parent?.name);
         Assert.Equal(2.5f + 1.28f, Player.transform.position.y, 2);
-        Play("hold RightArrow", "wait 1", "release RightArrow", "wait 1");
-        Assert.Null(Player.transform.parent);
+        Play("hold RightArrow", "wait 0.8", "press Space");
+        Assert.True(!Boru.onGround && Airborne && Velocity.y < 0);
+        Play("release RightArrow", "wait 1");
+        Assert.True(Player.transform.parent == null && Boru.onGround && !Airborne);
     }
 
     [Fact]
