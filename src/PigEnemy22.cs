@@ -439,9 +439,9 @@ public class PigEnemy22 : EnemyBehaviour2 {
             }
         }
 
-        // After climbing back to its original height, the swoop ends and the pig returns to
-        // Patrol.
-        if (transform.position.y >= originalY)
+        // After climbing (dir.y above 0) back to its original height, the swoop ends and the pig
+        // returns to Patrol.
+        if (transform.position.y >= originalY && dir.y > 0)
         {
             Vector2 pigPos = transform.position;
             pigPos.y = originalY;

@@ -190,7 +190,14 @@ public class EnemyTests : Playing
         Play("wait 0.1");
         Assert.Equal(-3, Velocity(pig).x, 3);
         Assert.True(Shown(pig, "Detect Effect"));
-        Play("wait 1.2");
+        var states = new List<int>();
+        for (int frame = 0; frame < 72; frame++)
+        {
+            Play("wait 0.0167");
+            states.Add(pig.GetComponent<PigEnemy22>().GetState());
+        }
+        // GetState's 1 is Chasing, 0 Attack and 2 Patrol: the swoop runs on from its first frame.
+        Assert.Equal(new[] { 1, 0 }, states.Distinct());
         Assert.Equal(1, Count("clip PigAttack"));
         Assert.False(Shown(pig, "ChasingTriangle") || Shown(pig, "AttackTriangle"));
         Play("wait 1");
