@@ -57,9 +57,8 @@ public class PauseBehaviour : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-		// Escape also toggles while the game-over screen is up, since that screen only sets
-		// gamePaused and does not block this branch.
-		if (Input.GetKeyDown("escape"))
+		// Escape does nothing while the game-over screen is up, which keeps the game paused.
+		if (Input.GetKeyDown("escape") && !gameOverScreen.activeInHierarchy)
         {
             //Toggle Game Pausing
             gamePaused = !gamePaused;

@@ -143,6 +143,8 @@ public class KitchenTests : Playing
         Play("wait 1.6");
         Assert.True(Find("Game Over Screen").activeSelf);
         Assert.Equal(0, Time.timeScale);
+        Play("press Escape");
+        Assert.True(Time.timeScale == 0 && !Find("Pause Panel").activeSelf);
         Play("click Try Again", "wait 0.1");
         Assert.Equal("China", SceneManager.GetActiveScene().name);
         Assert.Equal(0, Round.anger);
