@@ -125,10 +125,8 @@ public class NoodleEnemy2 : EnemyBehaviour2
             }
             else
             {
-                // Before the first shot, the target keeps tracking the player, and the timer jumps
-                // to the interval so the shot fires on the next frame.
+                // Until the next shot, the target keeps tracking the player.
                 originalPlayerPosition = player.transform.position;
-                attackTimer = attackInterval;
             }
 
         }

@@ -157,6 +157,10 @@ public class EnemyTests : Playing
         Assert.True(wind.activeSelf && Count("clip NoodleAttack") == 1);
         Assert.Equal(-1, Velocity(wind).x, 3);
         Assert.True(X(wind) < X(noodle) - 0.5f);
+        Play("wait 2.5");
+        Assert.True(!wind.activeSelf && Count("clip NoodleAttack") == 1);
+        Play("wait 3");
+        Assert.True(wind.activeSelf && Count("clip NoodleAttack") == 2);
         Put(X(noodle) - 7.5f, 2.28f);
         Play("wait 0.1");
         Assert.False(wind.activeSelf);
