@@ -9,23 +9,24 @@ public class EnemyAttackBox : MonoBehaviour
     void Start()
     {
         sr = GetComponent<SpriteRenderer>();
-        pos = transform.position;
+        pos = transform.localPosition;
     }
 
     // Update is called once per frame
     void Update()
     {
-        // Sets world x to exactly ±1 each frame and keeps the y and z taken at Start.
+        // Sets local x to exactly ±1 each frame, beside its enemy, and keeps the y and z taken at
+        // Start.
         if (sr.flipX == true)
         {
             pos.x = 1;
-            transform.position = pos;
+            transform.localPosition = pos;
 
         }
         else
         {
             pos.x = -1;
-            transform.position = pos;
+            transform.localPosition = pos;
 
         }
     }
