@@ -44,6 +44,8 @@ public class CameraBehaviour : MonoBehaviour
 
         // 0.1 s smooth time. Shake runs afterwards so the offset isn't damped.
         transform.position = Vector3.SmoothDamp(transform.position, CurrPos, ref velo, 0.1f);
+        veloX = velo.x;
+        veloY = velo.y;
         CameraShaking();
     }
 

@@ -134,7 +134,7 @@ public class PlayerTests : Playing
     {
         Play("scene China", "wait 0.1");
         Put(3);
-        Play("wait 2.5");
+        Play("wait 0.4");
         Assert.Equal(3, Camera.main.transform.position.x, 1);
         Put(10);
         Play("wait 2.5");
