@@ -155,10 +155,14 @@ public class PigEnemy22 : EnemyBehaviour2 {
         // then goes back to Dynamic with its saved patrol velocity.
         if (pigGotHit && pigHealth != 0)
         {
-            audio.GetAudio(audio.EnemyAudio, "PigHit", transform);
+            // The sound and effects start once, on the first frame of the stun.
+            if (pigGotHitTime == 2)
+            {
+                audio.GetAudio(audio.EnemyAudio, "PigHit", transform);
 
-            StartCoroutine("EnemyStunEffect");
-            StartCoroutine("EnemyHitEffect");
+                StartCoroutine("EnemyStunEffect");
+                StartCoroutine("EnemyHitEffect");
+            }
 
             //the pig will not move when it has been hit
             rb2d.bodyType = RigidbodyType2D.Static;

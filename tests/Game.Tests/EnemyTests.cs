@@ -242,7 +242,7 @@ public class EnemyTests : Playing
         Play("wait 0.1");
         Put(X(pig) - 0.5f, 2.28f);
         Play("wait 0.2", "press LeftControl", "wait 0.3");
-        Assert.True(Count("clip PigHit") > 0 && Shown(pig, "Stun Effect"));
+        Assert.True(Count("clip PigHit") == 1 && Shown(pig, "Stun Effect"));
         Assert.Equal(RigidbodyType2D.Static, pig.GetComponent<Rigidbody2D>().bodyType);
         Play("press LeftAlt");
         Assert.Equal((1, 1), (Count("clip Death"), Count("clip PigDeath")));
