@@ -23,6 +23,7 @@ public class TutorialSignboard : MonoBehaviour
     {
         if (collision.tag.Equals("Player"))
         {
+            StopAllCoroutines();
             StartCoroutine(TransitUP(transitionDuration));
         }
     }
@@ -31,6 +32,7 @@ public class TutorialSignboard : MonoBehaviour
     {
         if (collision.tag.Equals("Player"))
         {
+            StopAllCoroutines();
             StartCoroutine(TransitDOWN(transitionDuration));
         }
     }
@@ -62,10 +64,10 @@ public class TutorialSignboard : MonoBehaviour
             {
                 yield return new WaitForSeconds(waitTime);
 
-                tmp.a = tmp.a + transitionAmount;
+                tmp.a = Mathf.Clamp(tmp.a + transitionAmount, minAlpha, maxAlpha);
                 gameObject.GetComponent<SpriteRenderer>().color = tmp;
 
-                childSR.a = childSR.a + transitionAmount;
+                childSR.a = Mathf.Clamp(childSR.a + transitionAmount, minAlpha, maxAlpha);
                 childobjectRenderer.GetComponent<SpriteRenderer>().color = childSR;
             }
         }
@@ -79,10 +81,10 @@ public class TutorialSignboard : MonoBehaviour
             {
                 yield return new WaitForSeconds(waitTime);
 
-                tmp.a = tmp.a - transitionAmount;
+                tmp.a = Mathf.Clamp(tmp.a - transitionAmount, minAlpha, maxAlpha);
                 gameObject.GetComponent<SpriteRenderer>().color = tmp;
 
-                childSR.a = childSR.a - transitionAmount;
+                childSR.a = Mathf.Clamp(childSR.a - transitionAmount, minAlpha, maxAlpha);
                 childobjectRenderer.GetComponent<SpriteRenderer>().color = childSR;
             }
         }

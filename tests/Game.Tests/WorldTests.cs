@@ -61,6 +61,11 @@ public class WorldTests : Playing
     {
         Play("scene ChinaTutorial", "wait 0.2");
         Put(4);
+        Play("wait 0.0167");
+        Put(0);
+        Play("wait 0.5");
+        Assert.Equal(0, Alpha("Signboard"));
+        Put(4);
         Play("wait 0.5");
         Put(0);
         Play("wait 0.5");
