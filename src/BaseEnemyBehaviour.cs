@@ -170,10 +170,10 @@ public class BaseEnemyBehaviour : MonoBehaviour
         }
         RaycastHit2D hit = Physics2D.Raycast(pos, direction.normalized, sightRange, (int)hitLayerOnly);
 
-        // Retries once from a shifted origin when the first ray sees nothing.
+        // Retries once from a lowered origin when the first ray sees nothing.
         if (!hit)
         {
-            pos.x -= heightOfEnemy / 4;
+            pos.y -= heightOfEnemy / 4;
             hit = Physics2D.Raycast(pos, direction.normalized, sightRange, (int)hitLayerOnly);
             Debug.DrawRay(pos, direction.normalized, Color.blue);
         }

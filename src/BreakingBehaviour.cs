@@ -14,6 +14,7 @@ public class BreakingBehaviour : MonoBehaviour {
     private bool shook;
     private bool cloneSpawned;
     private GameObject toDestroy;
+    private Vector3 restPosition;
     private SpriteRenderer sr;
     private BoxCollider2D coll;
     [HideInInspector] public bool visible = true;
@@ -42,11 +43,12 @@ public class BreakingBehaviour : MonoBehaviour {
             // resting position.
             Spawn();
             cloneSpawned = true;
+            restPosition = transform.position;
         }
         if (shook)
         {
             Vector3 shake = Random.insideUnitCircle * shakeAmount;
-            this.transform.position += shake;
+            this.transform.position = restPosition + shake;
         }
         Destroy(toDestroy, destroyTime);
     }

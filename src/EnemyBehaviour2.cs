@@ -351,6 +351,7 @@ public class EnemyBehaviour2 : MonoBehaviour
         // Reaching an edge while chasing turns the enemy around and drops it back to Patrol.
         if (!CheckEdge())
         {
+            rb2d.bodyType = RigidbodyType2D.Dynamic;
             eState = EnemyState.Patrol;
             return;
         }
@@ -385,6 +386,7 @@ public class EnemyBehaviour2 : MonoBehaviour
         }
         else
         {
+            rb2d.bodyType = RigidbodyType2D.Dynamic;
             firstHit = true;
             eState = EnemyState.Patrol;
         }
@@ -415,9 +417,7 @@ public class EnemyBehaviour2 : MonoBehaviour
         {
             playerPos.x = 1f;
         }
-        // The z part is the current world z passed as a translation, so it shifts z by that amount
-        // unless z is 0.
-        transform.Translate(new Vector3(playerPos.x, 0.0f, transform.position.z));
+        transform.Translate(new Vector3(playerPos.x, 0.0f, 0.0f));
         eState = EnemyState.Stun;
         anim.SetBool("Hit", true);
         anim.SetBool("Chasing", false);
@@ -492,8 +492,8 @@ public class EnemyBehaviour2 : MonoBehaviour
 
     protected virtual void OnCollisionEnter2D(Collision2D coll)
     {
-        // The && binds to the chopstick check only. A punch still counts after health reaches 0.
-        if (coll.gameObject.tag == "PlayerPunchBox" || coll.gameObject.tag == "SwingingChopsticks" && enemyHealth != 0)
+        // A punch or a chopstick counts only while health is above 0.
+        if ((coll.gameObject.tag == "PlayerPunchBox" || coll.gameObject.tag == "SwingingChopsticks") && enemyHealth > 0)
         {
             hitByChopstick = true;
             if (hitByChopstick)
@@ -513,7 +513,7 @@ public class EnemyBehaviour2 : MonoBehaviour
                 eState = EnemyState.KnockBack;
                
             }
-            // Health may go below zero here. Death only fires at exactly 0.
+            // Death only fires at exactly 0.
             enemyHealth -= 1;
             anim.SetBool("Hit", true);
             anim.SetBool("Chasing", false);
@@ -532,7 +532,7 @@ public class EnemyBehaviour2 : MonoBehaviour
     }
     protected virtual void OnTriggerEnter2D(Collider2D coll)
     {
-        if (coll.gameObject.tag == "PlayerPunchBox" || coll.gameObject.tag == "SwingingChopsticks" && enemyHealth != 0)
+        if ((coll.gameObject.tag == "PlayerPunchBox" || coll.gameObject.tag == "SwingingChopsticks") && enemyHealth > 0)
         {
 
             if (gameObject.name.Contains("Chicken"))

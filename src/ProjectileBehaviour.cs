@@ -20,10 +20,11 @@ public class ProjectileBehaviour : MonoBehaviour {
         rb2d = GetComponent<Rigidbody2D>();
         force = 5f;
         sr = GetComponent<SpriteRenderer>();
-        // One particle is created per projectile and left in the scene after the projectile is
-        // destroyed.
+        // One particle is created per projectile and destroyed when the projectile's 3 seconds
+        // are up.
         particleCreated = Instantiate(riceParticle, transform.position, Quaternion.identity);
         particleCreated.SetActive(false);
+        Destroy(particleCreated, 3f);
 
         player = GameObject.FindGameObjectWithTag("Player");
     }
