@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 11, 12, 13, 15 and 16: the ground enemies, the flying pig, the first-generation enemies
-/// and the duck boss, the spawning, and the ingredients they drop.
+/// The ground enemies, the flying pig, the first-generation enemies and the duck boss, the
+/// spawning, and the ingredients they drop.
 /// </summary>
 public class EnemyTests : Playing
 {

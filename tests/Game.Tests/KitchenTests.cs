@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 17 to 22: the recipes, the kitchen round, its timer and the chef's anger, the pause
+/// The recipes, the kitchen round, its timer and the chef's anger, the pause
 /// menu and game over, the kitchen boundary and the teleport.
 /// </summary>
 public class KitchenTests : Playing

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 5: the logo, the main menu, the cutscenes, the first boot and the skip.
+/// The logo, the main menu, the cutscenes, the first boot and the skip.
 /// </summary>
 public class MenuTests : Playing
 {

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 6 to 10 and 14: how the player moves, respawns, sits, is followed, fights and is hurt.
+/// How the player moves, respawns, sits, is followed, fights and is hurt.
 /// </summary>
 public class PlayerTests : Playing
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 23 to 27: the signboard, the breaking platform, the scrolling background, the effects
+/// The signboard, the breaking platform, the scrolling background, the effects
 /// that clean up, and the Tiled map's runtime.
 /// </summary>
 public class WorldTests : Playing
