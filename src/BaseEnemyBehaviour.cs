@@ -104,7 +104,7 @@ public class BaseEnemyBehaviour : MonoBehaviour
 
         // To make enemy face left and right as they patrol and chase, depending which way they are moving
         pos += dirCheck * ((widthOfEnemy / 4) + 0.1f);
-        RaycastHit2D checkEdge = Physics2D.Raycast(pos, Vector2.down, heightOfEnemy, (int)groundLayer);
+        RaycastHit2D checkEdge = Physics2D.Raycast(pos, Vector2.down, heightOfEnemy, groundLayer);
 
         // if there is no other ground, change direction
         if (!checkEdge)
@@ -162,19 +162,19 @@ public class BaseEnemyBehaviour : MonoBehaviour
         Vector3 pos = transform.position;    // position of cube
         pos.z = 0;
 
-        RaycastHit2D checkGround = Physics2D.Raycast(transform.position + (widthOfEnemy / 4 + 0.1f) * direction, Vector2.down, heightOfEnemy, (int)groundLayer);
+        RaycastHit2D checkGround = Physics2D.Raycast(transform.position + (widthOfEnemy / 4 + 0.1f) * direction, Vector2.down, heightOfEnemy, groundLayer);
 
         if (checkGround)
         {
             foundGround = true;
         }
-        RaycastHit2D hit = Physics2D.Raycast(pos, direction.normalized, sightRange, (int)hitLayerOnly);
+        RaycastHit2D hit = Physics2D.Raycast(pos, direction.normalized, sightRange, hitLayerOnly);
 
         // Retries once from a lowered origin when the first ray sees nothing.
         if (!hit)
         {
             pos.y -= heightOfEnemy / 4;
-            hit = Physics2D.Raycast(pos, direction.normalized, sightRange, (int)hitLayerOnly);
+            hit = Physics2D.Raycast(pos, direction.normalized, sightRange, hitLayerOnly);
             Debug.DrawRay(pos, direction.normalized, Color.blue);
         }
 
@@ -216,16 +216,16 @@ public class BaseEnemyBehaviour : MonoBehaviour
             case Direction.LEFT:
                 //  Physics2D.Raycast(originPosition, rayDirection, sightRange(length), check what you want to hit)
                 Vector2 rayPos = transform.position;
-                RaycastHit2D hit = Physics2D.Raycast(rayPos, new Vector2(-1, 0), sightRange, (int)hitLayerOnly);
+                RaycastHit2D hit = Physics2D.Raycast(rayPos, new Vector2(-1, 0), sightRange, hitLayerOnly);
                 // A sighting counts only with ground directly below. The second ray, a third of
                 // the height lower, catches shorter targets.
-                RaycastHit2D ground = Physics2D.Raycast(rayPos, Vector2.down, heightOfEnemy, (int)groundLayer);
+                RaycastHit2D ground = Physics2D.Raycast(rayPos, Vector2.down, heightOfEnemy, groundLayer);
 
                 // if it does not hit, lower the position so the ray goes a bit lower
                 if (!hit)
                 {
                     rayPos.y -= heightOfEnemy / 3;
-                    hit = Physics2D.Raycast(rayPos, new Vector2(-1, 0), sightRange, (int)hitLayerOnly);
+                    hit = Physics2D.Raycast(rayPos, new Vector2(-1, 0), sightRange, hitLayerOnly);
                 }
                 if (hit && ground)
                 {
@@ -239,14 +239,14 @@ public class BaseEnemyBehaviour : MonoBehaviour
 
             case Direction.RIGHT:
                 rayPos = transform.position;
-                hit = Physics2D.Raycast(rayPos, new Vector2(1, 0), sightRange, (int)hitLayerOnly);
+                hit = Physics2D.Raycast(rayPos, new Vector2(1, 0), sightRange, hitLayerOnly);
                 // This side probes down by the transform's y scale plus 0.1, not by the sprite
                 // height.
-                ground = Physics2D.Raycast(rayPos, Vector2.down, transform.localScale.y + 0.1f, (int)groundLayer);
+                ground = Physics2D.Raycast(rayPos, Vector2.down, transform.localScale.y + 0.1f, groundLayer);
                 if (!hit)
                 {
                     rayPos.y -= heightOfEnemy / 3;
-                    hit = Physics2D.Raycast(rayPos, new Vector2(1, 0), sightRange, (int)hitLayerOnly);
+                    hit = Physics2D.Raycast(rayPos, new Vector2(1, 0), sightRange, hitLayerOnly);
                 }
 
                 if (hit && ground)
@@ -289,7 +289,7 @@ public class BaseEnemyBehaviour : MonoBehaviour
         }
 
 
-        RaycastHit2D hit = Physics2D.Raycast(transform.position, direction.normalized, attackRange, (int)hitLayerOnly);
+        RaycastHit2D hit = Physics2D.Raycast(transform.position, direction.normalized, attackRange, hitLayerOnly);
 
         // If it does not see a player
         if (!hit || hit.collider.gameObject.tag != "Player")
@@ -322,7 +322,7 @@ public class BaseEnemyBehaviour : MonoBehaviour
             direction.x = 1;
         }
 
-        RaycastHit2D hit = Physics2D.Raycast(transform.position + direction, direction.normalized, sightRange, (int)hitLayerOnly);
+        RaycastHit2D hit = Physics2D.Raycast(transform.position + direction, direction.normalized, sightRange, hitLayerOnly);
 
         if (hit && hit.collider.gameObject.tag == "Player")
         {

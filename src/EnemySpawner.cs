@@ -8,7 +8,7 @@ public class EnemySpawner : MonoBehaviour {
 	void Start () {
         // Only the first three list entries can be chosen. The upper bound of 3 is exclusive, so
         // the list needs at least 3 items.
-        GameObject enemy = (GameObject)Instantiate(enemies[Random.Range(0, 3)], transform.position, Quaternion.identity);
+        Instantiate(enemies[Random.Range(0, 3)], transform.position, Quaternion.identity);
 	}
 	
 	// Update is called once per frame

@@ -30,7 +30,6 @@ public class PigSight : MonoBehaviour {
         {
             if (coll.gameObject.tag == "Player")
             {
-                Transform parent = GetComponentInParent<Transform>();
                 PigEnemy22 enemyThatHitPlayer = GetComponentInParent<PigEnemy22>();
                 enemyThatHitPlayer.childCollideWithPlayer = false;
                 // This is set to Chasing first. Leaving the chasing triangle then switches to

@@ -44,7 +44,6 @@ public class PlayerCombat : MonoBehaviour
         ResetAttacks();
         anim = GetComponent<Animator>();
         previousAttack = null;
-        GameObject libraryObj = GameObject.FindWithTag("AudioLibrary");
         pb = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerBehaviour>();
 
         lib = FindObjectOfType<AudioLibrary>().GetComponent<AudioLibrary>();
@@ -164,11 +163,11 @@ public class PlayerCombat : MonoBehaviour
             if (pb.facingLeft)
             {
                 //Instantiate the chopstickPrefab
-                GameObject chopstickClone = Instantiate(chopstick, transform.position + new Vector3(csOffset * -1f, -0.8f, 0), Quaternion.identity);
+                Instantiate(chopstick, transform.position + new Vector3(csOffset * -1f, -0.8f, 0), Quaternion.identity);
             }
             else if (!pb.facingLeft)
             {
-                GameObject chopstickClone = Instantiate(chopstick, transform.position + new Vector3(csOffset, -0.8f, 0), Quaternion.identity);
+                Instantiate(chopstick, transform.position + new Vector3(csOffset, -0.8f, 0), Quaternion.identity);
             }
 
             anim.SetBool("playerThrow", false);
