@@ -81,17 +81,17 @@ public class ChickenEnemy : BaseEnemyBehaviour
 
             // Places the box one box-width to the left, or to the right when flipX is true,
             // following the facing set in base Update.
-            Vector2 direction = transform.position;
+            Vector2 attackPosition = transform.position;
             if (sr.flipX == false)
             {
-                direction.x -= enemyAttackBox.transform.localScale.x;
+                attackPosition.x -= enemyAttackBox.transform.localScale.x;
             }
             else
             {
-                direction.x += enemyAttackBox.transform.localScale.x;
+                attackPosition.x += enemyAttackBox.transform.localScale.x;
 
             }
-            enemyAttackBox.transform.position = direction;
+            enemyAttackBox.transform.position = attackPosition;
 
         }
         else

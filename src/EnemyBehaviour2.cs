@@ -408,16 +408,16 @@ public class EnemyBehaviour2 : MonoBehaviour
     /// </summary>
     protected void KnockBack()
     {
-        Vector3 playerPos = transform.position;
+        Vector3 awayFromPlayer = transform.position;
         if ((player.transform.position - transform.position).x > 0)
         {
-            playerPos.x = -1f;
+            awayFromPlayer.x = -1f;
         }
         else
         {
-            playerPos.x = 1f;
+            awayFromPlayer.x = 1f;
         }
-        transform.Translate(new Vector3(playerPos.x, 0.0f, 0.0f));
+        transform.Translate(new Vector3(awayFromPlayer.x, 0.0f, 0.0f));
         eState = EnemyState.Stun;
         anim.SetBool("Hit", true);
         anim.SetBool("Chasing", false);

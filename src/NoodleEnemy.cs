@@ -58,18 +58,18 @@ public class NoodleEnemy : BaseEnemyBehaviour {
             }
             // Places the attack box one box-width in front of the sprite. When flipX is false, the
             // sprite faces left.
-            Vector2 vel = transform.position;
+            Vector2 attackPosition = transform.position;
 
             if (sr.flipX == false)
             {
-                vel.x -= enemyAttackBox.transform.localScale.x;
+                attackPosition.x -= enemyAttackBox.transform.localScale.x;
             }
             
             else
             {
-                vel.x += enemyAttackBox.transform.localScale.x;
+                attackPosition.x += enemyAttackBox.transform.localScale.x;
             }
-            enemyAttackBox.transform.position = vel;
+            enemyAttackBox.transform.position = attackPosition;
 
 
         }

@@ -55,18 +55,18 @@ public class PigEnemy : BaseEnemyBehaviour {
                 enemyAttackBox.SetActive(false);
             }
             // The box sits one box-width ahead on the side the sprite faces.
-            Vector2 vel = transform.position;
+            Vector2 attackPosition = transform.position;
             
             if (sr.flipX == false)
             {
-                vel.x -= enemyAttackBox.transform.localScale.x;
+                attackPosition.x -= enemyAttackBox.transform.localScale.x;
             }
             
             else
             {
-                vel.x += enemyAttackBox.transform.localScale.x;
+                attackPosition.x += enemyAttackBox.transform.localScale.x;
             }
-            enemyAttackBox.transform.position = vel;
+            enemyAttackBox.transform.position = attackPosition;
             
             
             

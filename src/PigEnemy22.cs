@@ -263,18 +263,18 @@ public class PigEnemy22 : EnemyBehaviour2 {
         {
             if (transform.localScale.x > 0)
             {
-                Vector2 dir = transform.localScale;
-                dir.x *= -1;
-                transform.localScale = dir;
+                Vector2 vec = transform.localScale;
+                vec.x *= -1;
+                transform.localScale = vec;
             }
         }
         else if (rb2d.velocity.x < 0) //otherwise turn pig to the left
         {
             if (transform.localScale.x < 0)
             {
-                Vector2 dir = transform.localScale;
-                dir.x *= -1;
-                transform.localScale = dir;
+                Vector2 vec = transform.localScale;
+                vec.x *= -1;
+                transform.localScale = vec;
             }
         }
     }

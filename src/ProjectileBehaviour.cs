@@ -62,16 +62,16 @@ public class ProjectileBehaviour : MonoBehaviour {
         if ((coll.gameObject.tag == "Player"))
         {
             Transform player = coll.gameObject.transform;
-            Rigidbody2D rb2d = coll.gameObject.GetComponent<Rigidbody2D>();
+            Rigidbody2D playerRb2d = coll.gameObject.GetComponent<Rigidbody2D>();
             // The player is pushed away from the projectile with 300 force units. If both X
             // positions are equal, there is no push, but the projectile is still destroyed.
             if (player.position.x > transform.position.x)
             {
-                rb2d.AddForce(Vector2.right * 300);
+                playerRb2d.AddForce(Vector2.right * 300);
             }
             else if (player.position.x < transform.position.x)
             {
-                rb2d.AddForce(Vector2.left * 300);
+                playerRb2d.AddForce(Vector2.left * 300);
             }
             Destroy(gameObject);
         }

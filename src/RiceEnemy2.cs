@@ -56,9 +56,9 @@ public class RiceEnemy2 : EnemyBehaviour2
                 //if the scale of the pig is not to the left, its scale will be changed to mirror it
                 if (transform.localScale.x < 0)
                 {
-                    Vector2 dir = transform.localScale;
-                    dir.x *= -1;
-                    transform.localScale = dir;
+                    Vector2 vec = transform.localScale;
+                    vec.x *= -1;
+                    transform.localScale = vec;
                 }
             }
             else
@@ -66,9 +66,9 @@ public class RiceEnemy2 : EnemyBehaviour2
                 //if the scale of the pig is not to the right, its scale will be changed to mirror it
                 if (transform.localScale.x > 0)
                 {
-                    Vector2 dir = transform.localScale;
-                    dir.x *= -1;
-                    transform.localScale = dir;
+                    Vector2 vec = transform.localScale;
+                    vec.x *= -1;
+                    transform.localScale = vec;
                 }
             }
 

@@ -29,30 +29,29 @@ public class ScrollingBackground : MonoBehaviour
 
     void Movement()
     {
-        float distance = target.velocity.x;
-        // Offset scales with player speed, not distance. With scrollSpeed 0.1 and velocity 5, the
-        // tile moves 0.5 units per second.
-        transform.Translate(new Vector3(-scrollSpeed * distance, 0, 0) * Time.deltaTime);
+        float playerSpeed = target.velocity.x;
+        // Offset scales with player speed. With scrollSpeed 0.1 and velocity 5, the tile moves 0.5
+        // units per second.
+        transform.Translate(new Vector3(-scrollSpeed * playerSpeed, 0, 0) * Time.deltaTime);
     }
 
     void SpawnMap()
     {
-        // Inner band at a quarter width; the names are swapped relative to the side they check, as
-        // the trailing notes say.
-        float leftSpawnerMargin = transform.position.x + 0.25f * GetWidth(); //Right
-        float rightSpawnerMargin = transform.position.x - 0.25f * GetWidth(); // Left
+        // Inner band at a quarter width.
+        float rightSpawnerMargin = transform.position.x + 0.25f * GetWidth();
+        float leftSpawnerMargin = transform.position.x - 0.25f * GetWidth();
 
-        float leftDestroyerMargin = transform.position.x + 0.5f * GetWidth();
-        float rightDestroyerMargin = transform.position.x - 0.5f * GetWidth();
+        float rightDestroyerMargin = transform.position.x + 0.5f * GetWidth();
+        float leftDestroyerMargin = transform.position.x - 0.5f * GetWidth();
 
         Vector3 spawnDuplicate = new Vector3(transform.position.x + GetWidth(), transform.position.y, 0);
         Vector3 spawnDuplicateBack = new Vector3(transform.position.x - GetWidth(), transform.position.y, 0);
 
         // The player between a quarter and a half width right of center triggers a right-hand
         // clone once.
-        if (target.position.x < leftDestroyerMargin)
+        if (target.position.x < rightDestroyerMargin)
         {
-            if (target.position.x > leftSpawnerMargin)
+            if (target.position.x > rightSpawnerMargin)
             {
                 if (duplicatedRight == false)
                 {
@@ -67,9 +66,9 @@ public class ScrollingBackground : MonoBehaviour
             }
         }
 
-        if (target.position.x > rightDestroyerMargin)
+        if (target.position.x > leftDestroyerMargin)
         {
-            if (target.position.x < rightSpawnerMargin)
+            if (target.position.x < leftSpawnerMargin)
             {
                 if (duplicatedLeft == false)
                 {
