@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The recipes, the kitchen round, its timer and the chef's anger, the pause
-/// menu and game over, the kitchen boundary and the teleport.
+/// The recipes, the kitchen round, its timer and the chef's anger, the pause menu and game over,
+/// the kitchen boundary and the teleport.
 /// </summary>
 public class KitchenTests : Playing
 {

@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The signboard, the breaking platform, the scrolling background, the effects
-/// that clean up, and the Tiled map's runtime.
+/// The signboard, the breaking platform, the scrolling background, the effects that clean up,
+/// and the Tiled map's runtime.
 /// </summary>
 public class WorldTests : Playing
 {
